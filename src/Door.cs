@@ -1,0 +1,4 @@
+public class Door : Container
+{
+	public string levelToLoad;
+}

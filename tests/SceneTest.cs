@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using SagoEngine;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts on an empty stand-in scene at time 0, on a device that is not low on memory.
+/// </summary>
+public abstract class SceneTest {
+    protected SceneTest() {
+        PlayerLoop.Clear();
+        RoomsHandler.isLowMemoryDevice = false;
+    }
+
+    /// <summary>
+    /// Steps frames for that long and returns, in order, each clip that a watched animator took.
+    /// </summary>
+    protected static List<string> Run(float seconds, params MeshAnimator[] watched) {
+        List<string> clips = new List<string>();
+        MeshAnimationAsset[] last = new MeshAnimationAsset[watched.Length];
+        for (int frame = 0; frame < seconds * 60f; frame++) {
+            PlayerLoop.Step(Program.FrameTime);
+            for (int i = 0; i < watched.Length; i++) {
+                if (watched[i].Animation != last[i]) {
+                    last[i] = watched[i].Animation;
+                    clips.Add(last[i].name);
+                }
+            }
+        }
+        return clips;
+    }
+
+    protected static List<string> Listen(params string[] messages) {
+        List<string> heard = new List<string>();
+        foreach (string message in messages) {
+            string name = message;
+            Messenger.AddListener(name, () => heard.Add(name));
+        }
+        return heard;
+    }
+}
