@@ -19,7 +19,7 @@ public abstract class SceneTest {
     /// </summary>
     protected static List<string> Run(float seconds, params MeshAnimator[] watched) {
         List<string> clips = new List<string>();
-        MeshAnimationAsset[] last = new MeshAnimationAsset[watched.Length];
+        MeshAnimationAsset[] last = System.Array.ConvertAll(watched, animator => animator.Animation);
         for (int frame = 0; frame < seconds * 60f; frame++) {
             PlayerLoop.Step(Program.FrameTime);
             for (int i = 0; i < watched.Length; i++) {
