@@ -6,12 +6,17 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts on an empty stand-in scene at time 0, on a device that is not low on memory.
+/// Each test starts on a stand-in scene at time 0 that holds only a main camera, as every scene of
+/// the game does (listeners left by earlier tests, such as SetScaleFromHeight's, read it), on a
+/// device that is not low on memory.
 /// </summary>
 public abstract class SceneTest {
     protected SceneTest() {
         PlayerLoop.Clear();
         RoomsHandler.isLowMemoryDevice = false;
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
     }
 
     /// <summary>
