@@ -141,12 +141,12 @@ public static class Program {
         PathPoint middle = AddPathPoint("middle", 0f, -2f, null);
         PathPoint stairs = AddPathPoint("stairs", 0f, 2f, null);
         PathPoint bedroom = AddPathPoint("bedroom door", 6f, 2f, "Bedroom");
-        PathPoint attic = AddPathPoint("attic door", 6f, -2f, "Attic");
+        PathPoint window = AddPathPoint("window", 6f, -2f, null);
         kitchen.points = new[] { middle };
-        middle.points = new[] { kitchen, stairs, attic };
+        middle.points = new[] { kitchen, stairs, window };
         stairs.points = new[] { middle, bedroom };
         bedroom.points = new[] { stairs };
-        attic.points = new[] { middle };
+        window.points = new[] { middle };
 
         PathPoint[] route = new PathFinder().GetPathAndSetDistance("Kitchen", "Bedroom");
         Print("route from Kitchen to Bedroom: " + string.Join(" -> ", Array.ConvertAll(route, p => p.name)));
