@@ -182,16 +182,16 @@ public class Move : LightComponentBase {
     }
 
     /// <summary>
-    /// Seconds to cover a segment at the current multiplier. Example: 4 units at speed 2 with
-    /// multiplier 1 gives 2 seconds. A zero speed or multiplier divides by zero.
+    /// Seconds to cover a segment at the current and axis multipliers. Example: 4 units at speed 2
+    /// with multipliers 1 gives 2 seconds. A zero speed or multiplier divides by zero.
     /// </summary>
     private float TimeDist(Vector2 startPos, Vector2 endPos) {
         Vector2 myVel = (endPos - startPos).normalized;
         
-        float moveSpeed = this.moveSpeedX;
+        float moveSpeed = this.moveSpeedX * moveSpeedMultiplierX;
         
         if (GetPathDir(myVel)) {
-            moveSpeed = moveSpeedY;
+            moveSpeed = moveSpeedY * moveSpeedMultiplierY;
         }
         
         float dist = (startPos - endPos).magnitude;
@@ -230,20 +230,20 @@ public class Move : LightComponentBase {
             Vector2 startPos = (Vector2) curDestinations[0].myTransform.position;
             Vector2 endPos = (Vector2) curDestinations[1].myTransform.position;
             Vector2 myVel = (endPos - startPos).normalized;
-            float moveSpeed = moveSpeedX;
+            float moveSpeed = moveSpeedX * moveSpeedMultiplierX;
             
             if (GetPathDir(myVel)) {
-                moveSpeed = moveSpeedY;
+                moveSpeed = moveSpeedY * moveSpeedMultiplierY;
                 
             }
             
             // Backs off along the first segment by the elapsed distance, e.g. timeBase -1.5 at
-            // speed 2 starts 3 units before point 0.
-            myTransform.position = (Vector3)startPos - (Vector3)myVel*moveSpeed*Mathf.Abs(timeBase);
+            // speed 2 with multipliers 1 starts 3 units before point 0.
+            myTransform.position = (Vector3)startPos - (Vector3)myVel*moveSpeed*curSpeedMultiplier*Mathf.Abs(timeBase);
             return 0;
         }
 
-        if (timeBase > 0f) {
+        if (timeBase > 0f && curDestinations.Length > 1) {
             for (int i = 0; i < curDestinations.Length; i++) {
                 int next = i + 1;
                 
@@ -283,7 +283,8 @@ public class Move : LightComponentBase {
 
         }
 
-        // Zero time starts at point 0 and heads for point 1.
+        // Zero time starts at point 0 and heads for point 1; a single point starts there at any
+        // later time.
         myTransform.position = curDestinations[0].myTransform.position;
         return 1;
     }
@@ -306,6 +307,7 @@ public class Move : LightComponentBase {
         pathMovingStamp++;
         int myPathMovingStamp = pathMovingStamp;
         isPathMoving = true;
+        saveMoveDelegate = null;
 
         Vector3 direction = Vector3.zero;
         float moveSpeed = 0f;
@@ -361,8 +363,8 @@ public class Move : LightComponentBase {
 
 
             // Panting is skipped on low-memory devices. Once started it waits until
-            // SetPanting(false), and the saved direction is cleared so movement delegates fire
-            // again afterwards.
+            // SetPanting(false) or a stop or new path, and the saved direction is cleared so
+            // movement delegates fire again afterwards.
             if (!RoomsHandler.isLowMemoryDevice && curDestinations[curDestIndex].pantingPoint
                 && Random.value < this.pantingChance) {
                 //stop here
@@ -371,8 +373,11 @@ public class Move : LightComponentBase {
                 if (PantingDelegate != null) {
                     PantingDelegate();
                 }
-                while (panting) {
+                while (panting && pathMovingStamp == myPathMovingStamp) {
                     yield return null;
+                }
+                if (pathMovingStamp != myPathMovingStamp) {
+                    break;
                 }
             }
             

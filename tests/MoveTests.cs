@@ -78,6 +78,9 @@ public class MoveTests : SceneTest {
         Run(0.5f);
         Assert.Equal(stoppedAt, walker.position);
         Assert.False(move.IsMoving());
+
+        host.StartCoroutine(move.DoPathMove(0f, Route(new Vector2(0f, 0f), new Vector2(0f, 2f))));
+        Assert.Equal(new[] { "right", "up", "final", "up" }, events);
     }
 
     [Fact]
@@ -90,6 +93,16 @@ public class MoveTests : SceneTest {
 
         host.StartCoroutine(move.DoPathMove(3f, route));
         Assert.Equal(new Vector3(4f, 1f, 0f), walker.position);
+
+        Move slowed = new Move(walker, 2f, 1f, 0.5f, 0.5f);
+        host.StartCoroutine(slowed.DoPathMove(-1.5f, route, 3f));
+        Assert.Equal(new Vector3(-4.5f, 0f, 0f), walker.position);
+        host.StartCoroutine(slowed.DoPathMove(3f, route));
+        Assert.Equal(new Vector3(3f, 0f, 0f), walker.position);
+        Assert.Equal(5f, slowed.GetTimeLeftOnPath(), 3);
+
+        host.StartCoroutine(move.DoPathMove(1f, Route(new Vector2(1f, 1f))));
+        Assert.Equal(new Vector3(1f, 1f, 0f), walker.position);
     }
 
     [Fact]
@@ -105,6 +118,16 @@ public class MoveTests : SceneTest {
         move.SetPanting(false);
         Run(0.5f);
         Assert.True(walker.position.y > 0f);
+
+        host.StartCoroutine(move.DoPathMove(0f, route));
+        Run(1.5f);
+        move.StopMoving();
+        host.StartCoroutine(move.DoPathMove(0f, route));
+        Run(1.5f);
+        move.SetPanting(false);
+        Run(3f);
+        Assert.Equal(2f, walker.position.x);
+        Assert.True(walker.position.y > 2f);
 
         RoomsHandler.isLowMemoryDevice = true;
         events.Clear();
