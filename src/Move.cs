@@ -115,7 +115,7 @@ public class Move : LightComponentBase {
     /// True when the direction is at least about 0.9 vertical, so mostly diagonal segments still
     /// count as horizontal.
     /// </summary>
-    private bool GetPathDir(Vector2 dir) {
+    private bool IsVertical(Vector2 dir) {
         //lock us down mainly (not walk but lock it).
         if (Mathf.Abs(dir.y) > 0.9f) {
             return true;
@@ -128,7 +128,7 @@ public class Move : LightComponentBase {
     /// not restarted every segment. Returns true when the vertical speed should be used.
     /// </summary>
     private bool DelegatePathDirection(Vector2 dir, float speedMultiplier) {
-        bool isY = GetPathDir(dir);
+        bool isY = IsVertical(dir);
         if (isY) {
             if (dir.y < 0f) {
 
@@ -190,7 +190,7 @@ public class Move : LightComponentBase {
         
         float moveSpeed = this.moveSpeedX * moveSpeedMultiplierX;
         
-        if (GetPathDir(myVel)) {
+        if (IsVertical(myVel)) {
             moveSpeed = moveSpeedY * moveSpeedMultiplierY;
         }
         
@@ -208,12 +208,12 @@ public class Move : LightComponentBase {
         }
         
         // Time to the current target plus every remaining segment after it.
-        float timeLeft = TimeDist(    (Vector2) myTransform.position,             (Vector2) curDestinations[curDestIndex].myTransform.position);
+        float timeLeft = TimeDist(myTransform.position, curDestinations[curDestIndex].myTransform.position);
 
         for (int i = curDestIndex; i < curDestinations.Length; i++) {
             int next = i + 1;
             if (next < curDestinations.Length) {
-                timeLeft += TimeDist(     (Vector2) curDestinations[i].myTransform.position, (Vector2) curDestinations[next].myTransform.position);
+                timeLeft += TimeDist(curDestinations[i].myTransform.position, curDestinations[next].myTransform.position);
             }
         }
 
@@ -227,19 +227,19 @@ public class Move : LightComponentBase {
     /// </summary>
     private int SetPathIndexAndStartPos(float timeBase) {
         if (timeBase < 0f) {
-            Vector2 startPos = (Vector2) curDestinations[0].myTransform.position;
-            Vector2 endPos = (Vector2) curDestinations[1].myTransform.position;
+            Vector2 startPos = curDestinations[0].myTransform.position;
+            Vector2 endPos = curDestinations[1].myTransform.position;
             Vector2 myVel = (endPos - startPos).normalized;
             float moveSpeed = moveSpeedX * moveSpeedMultiplierX;
             
-            if (GetPathDir(myVel)) {
+            if (IsVertical(myVel)) {
                 moveSpeed = moveSpeedY * moveSpeedMultiplierY;
                 
             }
             
             // Backs off along the first segment by the elapsed distance, e.g. timeBase -1.5 at
             // speed 2 with multipliers 1 starts 3 units before point 0.
-            myTransform.position = (Vector3)startPos - (Vector3)myVel*moveSpeed*curSpeedMultiplier*Mathf.Abs(timeBase);
+            myTransform.position = startPos - myVel*moveSpeed*curSpeedMultiplier*Mathf.Abs(timeBase);
             return 0;
         }
 
@@ -250,15 +250,14 @@ public class Move : LightComponentBase {
                 float timeDist = 0f;
                 
                 if (next < curDestinations.Length) {
-                    timeDist = TimeDist(     (Vector2) curDestinations[i].myTransform.position, (Vector2) curDestinations[next].myTransform.position);
+                    timeDist = TimeDist(curDestinations[i].myTransform.position, curDestinations[next].myTransform.position);
                 } else {
                     // i am the last,
-                    int myI = curDestinations.Length - 1;
-                    Vector2 startPos = (Vector2) curDestinations[myI-1].myTransform.position;
-                    Vector2 endPos = (Vector2) curDestinations[myI].myTransform.position;
-                    Vector2 lerpedPos = Vector2.Lerp(startPos,endPos,.9f);
-                    myTransform.position = lerpedPos;
-                    return (myI);
+                    int lastIndex = curDestinations.Length - 1;
+                    Vector2 startPos = curDestinations[lastIndex-1].myTransform.position;
+                    Vector2 endPos = curDestinations[lastIndex].myTransform.position;
+                    myTransform.position = Vector2.Lerp(startPos,endPos,.9f);
+                    return lastIndex;
                 }
                 
 
@@ -269,12 +268,10 @@ public class Move : LightComponentBase {
                 } else {
                     // remove overshoot
                     float lerpVal = timeBase/timeDist;
-                    int myI = next;
-                    Vector2 startPos = (Vector2) curDestinations[myI-1].myTransform.position;
-                    Vector2 endPos = (Vector2) curDestinations[myI].myTransform.position;
-                    Vector2 lerpedPos = Vector2.Lerp(startPos,endPos,lerpVal);
-                    myTransform.position = lerpedPos;
-                    return (myI);
+                    Vector2 startPos = curDestinations[i].myTransform.position;
+                    Vector2 endPos = curDestinations[next].myTransform.position;
+                    myTransform.position = Vector2.Lerp(startPos,endPos,lerpVal);
+                    return next;
                 }
 
             }
@@ -566,8 +563,8 @@ public class Move : LightComponentBase {
     /// Overshoot test: moving by a frame step rarely lands exactly, so the caller snaps to the
     /// target once it is passed.
     /// </summary>
-    private bool HasPassedDestination(float direction, float destination, float allignment) {
-        return ( direction == 1f && allignment > destination ) || ( direction == -1f && allignment < destination);
+    private bool HasPassedDestination(float direction, float destination, float alignment) {
+        return ( direction == 1f && alignment > destination ) || ( direction == -1f && alignment < destination);
 
     }
 
