@@ -38,7 +38,7 @@ public class MoveSmooth : LightComponentBase {
 
     private float screenBottom;
     private float screenTop;
-    private float dpiOffSet;
+    private float dpiOffset;
 
     private float onHoldOffsetMax;
     private float onHoldOffsetMin;
@@ -50,7 +50,7 @@ public class MoveSmooth : LightComponentBase {
         screenTop = Camera.main.ViewportToWorldPoint(Vector3.one).y;
         // Screen.dpi is 0 when unknown, so 160 is used instead.
         float dpi = (Screen.dpi == 0 ? 160f : Screen.dpi);
-        dpiOffSet = dpi / Screen.height;
+        dpiOffset = dpi / Screen.height;
 
         this.onHoldOffsetMax = onHoldOffsetMax;
         this.onHoldOffsetMin = onHoldOffsetMin;
@@ -140,7 +140,7 @@ public class MoveSmooth : LightComponentBase {
         
         float screenAndPosScale = Mathf.Lerp( onHoldOffsetMax, onHoldOffsetMin, onScreenRatio );
         
-        return screenAndPosScale * (dpiOffSet * Camera.main.orthographicSize) / 2f;
+        return screenAndPosScale * (dpiOffset * Camera.main.orthographicSize) / 2f;
 
     }
 

@@ -29,9 +29,7 @@ public class SetScaleFromHeight : LightComponentBase {
         // edge go below 0 and extrapolate.
         float screenLerpValue = placeOnScreen / dist; //0 at top, 1 at bottom
         
-        Vector3 originalScale = startScale*Mathf.Lerp( scales.x, scales.y, screenLerpValue);
-
-        myTransform.localScale = originalScale;
+        myTransform.localScale = startScale*Mathf.Lerp( scales.x, scales.y, screenLerpValue);
 
     }
 

@@ -125,8 +125,7 @@ public class VictimIntroAnimatorContainer : Container
 			}
 			else
 			{
-				Renderer tempRenderer = GetComponentInChildren<Renderer>();
-				tempRenderer.enabled = false;
+				GetComponentInChildren<Renderer>().enabled = false;
 			}
 		}
 	}
@@ -402,10 +401,10 @@ public class VictimIntroAnimatorContainer : Container
 		}
 		
 		if (!hasPressedPlay)
-			StartCoroutine(boyRunningRight());
+			StartCoroutine(BoyRunRight());
 	}
 	
-	private IEnumerator boyRunningRight()
+	private IEnumerator BoyRunRight()
 	{
 		if (boyRunningRightAnimator != null)
 		{
